@@ -112,7 +112,7 @@ public static class Host
         return string.Format("{0} Player1Count {1} Player2Count {2} | {3} | {4} | camera {5} | drawn: {6}",
             manager.GameState, manager.Player1Count, manager.Player2Count, Ninja("Player1"), Ninja("Player2"),
             Camera.main.transform.position,
-            string.Join(", ", PlayerLoop.Scene.Where(o => o.activeInHierarchy && o.GetComponent<SpriteRenderer>() != null && o.GetComponent<SpriteRenderer>().enabled).Select(o => o.name)));
+            string.Join(", ", PlayerLoop.Scene.Where(o => o.activeInHierarchy && o.GetComponent<SpriteRenderer>()?.enabled == true).Select(o => o.name)));
     }
 
     static string Ninja(string name)
