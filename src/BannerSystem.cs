@@ -64,6 +64,7 @@ public class BannerSystem : MonoBehaviour
 					{
 						info.texture = imageWww.texture;
 					}
+					imageWww.Dispose();
 				}
 				else
 				{
@@ -75,8 +76,8 @@ public class BannerSystem : MonoBehaviour
 			// This is set only after every image request has finished, so a Show before then just
 			// runs its callback.
 			ready = true;
-			www.Dispose();
 		}
+		www.Dispose();
 	}
 
     // Use this for initialization

@@ -530,6 +530,7 @@ public class Player_Control : MonoBehaviour {
         }
         // The ninja is held at spawn with a fresh stick timer, so a first tap within StickTime is
         // a perfect jump. WinnerTakes is also cleared for the next round.
+        PS = "Stand";
         boolStick = true; //움직이지 않는 상태
         boolSlide = false;
         StickTimeDelta = 0f;

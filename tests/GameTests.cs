@@ -104,6 +104,7 @@ public class GameTests
     public void ReachingTheFinishScoresTheRoundAndThreeRoundsEndTheGame()
     {
         Begin();
+        Host.Run("tap 100 640");
         GameObject.Find("Player1").transform.localPosition = new Vector3(0, 20, 0);
         Host.Run("touch Player1 FinishGround");
         Assert.Equal(1, Manager.Player1Count);
@@ -117,6 +118,9 @@ public class GameTests
         Assert.Single(Manager.Stages, stage => stage.transform.localPosition.Equals(new Vector3()));
 
         Host.Run("wait 3.5");
+        // The round ended mid-jump; the first tap after the reset jumps.
+        Host.Run("tap 100 640");
+        Assert.True(Force("Player1").x > 0);
         Host.Run("touch Player1 FinishGround");
         Host.Run("wait 2.1");
         Host.Run("wait 3.5");
