@@ -21,8 +21,7 @@ public class Camera_Control : MonoBehaviour
     {
         // This overrides any value set in the inspector.
         SmoothTime = 0.3f; //적당히 수줭해 보세요. (하드 코딩일 필요는 없겠죠?^^)
-        GameObject GameManagerObject = GameObject.Find("Game_Manager");
-        GameManager = GameManagerObject.GetComponent<SC_GameManager>();
+        GameManager = GameObject.Find("Game_Manager").GetComponent<SC_GameManager>();
     }
 
     // Update is called once per frame

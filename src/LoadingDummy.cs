@@ -12,11 +12,9 @@ public class LoadingDummy : MonoBehaviour
 	{
 		if (Application.platform == RuntimePlatform.Android )
 		{
-			float seconds = 3f;
-			yield return	 new WaitForSeconds(seconds);
+			yield return new WaitForSeconds(3f);
 		}
-        string levelName = "tset";
-        Application.LoadLevel(levelName);
+        Application.LoadLevel("tset");
 
 	}
 

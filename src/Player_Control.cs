@@ -79,8 +79,7 @@ public class Player_Control : MonoBehaviour {
         boolStick = false;
         boolSlide = false;
 
-        GameObject GameManagerObject = GameObject.Find("Game_Manager");
-        GameManager = GameManagerObject.GetComponent<SC_GameManager>();
+        GameManager = GameObject.Find("Game_Manager").GetComponent<SC_GameManager>();
 
        
         
@@ -141,8 +140,7 @@ public class Player_Control : MonoBehaviour {
             // bonus.
             PenaltyTime = false;
 
-            int soundIndex = UnityEngine.Random.Range(0, PjumpClips.Length);
-            GetComponent<AudioSource>().PlayOneShot(PjumpClips[soundIndex]);
+            GetComponent<AudioSource>().PlayOneShot(PjumpClips[UnityEngine.Random.Range(0, PjumpClips.Length)]);
         }
         else
         {
@@ -157,8 +155,7 @@ public class Player_Control : MonoBehaviour {
             }
             PenaltyTime = false;
 
-            int soundIndex = UnityEngine.Random.Range(0,NjumpClips.Length);
-            GetComponent<AudioSource>().PlayOneShot(NjumpClips[soundIndex]);
+            GetComponent<AudioSource>().PlayOneShot(NjumpClips[UnityEngine.Random.Range(0, NjumpClips.Length)]);
         }
         PS = "JumpLeft";
 
@@ -177,8 +174,7 @@ public class Player_Control : MonoBehaviour {
             Debug.Log("Perfect");
             GetComponent<Rigidbody2D>().AddForce(new Vector3(P_Jump_Power * 0.8f, P_Jump_Power, 0));
             PenaltyTime = false;
-            int soundIndex = UnityEngine.Random.Range(0, PjumpClips.Length);
-            GetComponent<AudioSource>().PlayOneShot(PjumpClips[soundIndex]);
+            GetComponent<AudioSource>().PlayOneShot(PjumpClips[UnityEngine.Random.Range(0, PjumpClips.Length)]);
         }
         else
         {
@@ -192,8 +188,7 @@ public class Player_Control : MonoBehaviour {
             }
             PenaltyTime = false;
 
-            int soundIndex = UnityEngine.Random.Range(0, NjumpClips.Length);
-            GetComponent<AudioSource>().PlayOneShot(NjumpClips[soundIndex]);
+            GetComponent<AudioSource>().PlayOneShot(NjumpClips[UnityEngine.Random.Range(0, NjumpClips.Length)]);
         }
         PS = "JumpRight";
 
